@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class ChallengeCompletion : MonoBehaviour {
+	public int set;
+
+	void OnEnable () {
+		// Counts completions for this set against the challenge total of group set - 2.
+		GetComponent<TextMesh>().text = this.CheckSet() + " / " + 
+			ChallengeModeManager.GetChallengesCount(set - 2);
+	}
+	
+	private int CheckSet() {
+		int set = 0;
+		for(int i = 0; i < 40; i++) {
+			if(SecurePrefs.GetInt("zensazo.pool10.set." + this.set.ToString() + 
+			                "challenge." + i.ToString(), 0) != 0) {
+				set++;
+			}
+		}
+		// One completed entry is subtracted and the result is clamped at 0.
+		set--;
+		return set > 0 ? set : 0;
+	}
+}

@@ -1,0 +1,8 @@
+namespace MIVEFEN.Helpers {
+    /// <summary>
+    /// Implemented by anything notified when an awaited event finishes.
+    /// </summary>
+    public interface IEventReceiver {
+        void OnEventEndedReceiver();
+    }
+}

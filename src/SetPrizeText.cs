@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class SetPrizeText : MonoBehaviour
+{
+    public TextMesh thisText;
+
+    void Awake()
+    {
+        thisText.text = 10.ToString();
+    }
+
+    void OnEnable()
+    {
+        var coins = SecurePrefs.GetInt("zensazo.pool10.player.coins", 500);
+        if (int.Parse(thisText.text) > coins)
+        {
+            thisText.text = coins.ToString();
+        }
+    }
+
+    private void OnMouseUpAsButton()
+    {
+        OnScreenKeyboardManager.KeyboardInput(thisText.text, "[0-9][0-9]*",
+            prize =>
+            {
+                int prizeValue;
+                if ((prizeValue = int.Parse(prize)) <= SecurePrefs.GetInt("zensazo.pool10.player.coins", 500))
+                {
+                    thisText.text = prizeValue.ToString();
+                }
+            }, TouchScreenKeyboardType.NumberPad);
+    }
+}

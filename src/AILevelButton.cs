@@ -9,4 +9,9 @@ public class AILevelButton : MonoBehaviour
 
 	[Range(0, 4)]
 	public int level;
+
+	void OnMouseUp()
+	{
+		selectedLevel = level;
+	}
 }

@@ -46,10 +46,10 @@ public class AIv4 : AIBase
 	{
 		foreach(BallController bc in cueController.ballControllers)
 		{
-			if(bc.ballIsOut || (bc.ballType == BallController.BallType.BlackBall && aiBallType != BallController.BallType.BlackBall))
+			if(bc.ballIsOut || (bc.ballType == BallController.BallType.BlackBall && aiBallType != (int)BallController.BallType.BlackBall))
 				continue;
 
-			if(bc.ballType == aiBallType || aiBallType == BallController.BallType.NoneBall)
+			if((int)bc.ballType == aiBallType || aiBallType == (int)BallController.BallType.NoneBall)
 			{
 				for(int i = 0; i < 6; i++)
 				{

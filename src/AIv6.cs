@@ -31,10 +31,10 @@ public class AIv6 : AIv5
 				// Id 0 is skipped as the placeable ball itself.
 				if(bc.id == 0)
 					continue;
-				if(bc.ballIsOut || (bc.ballType == BallController.BallType.BlackBall && aiBallType != BallController.BallType.BlackBall))
+				if(bc.ballIsOut || (bc.ballType == BallController.BallType.BlackBall && aiBallType != (int)BallController.BallType.BlackBall))
 					continue;
 
-				if(bc.ballType == aiBallType || aiBallType == BallController.BallType.NoneBall)
+				if((int)bc.ballType == aiBallType || aiBallType == (int)BallController.BallType.NoneBall)
 				{
 					for(int i = 0; i < 6; i++)
 					{

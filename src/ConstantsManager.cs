@@ -7,14 +7,6 @@ public enum ButtonOption {
 	Pressed
 }
 
-public enum ScreenRatio {
-	Ratio11,
-	Ratio43,
-	Ratio32,
-	Ratio1610,
-	Ratio169,
-	RatioUnset
-}
  
 /// <summary>
 /// Values are explicit, so reordering names keeps the numbers stored or cast.

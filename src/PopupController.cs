@@ -70,7 +70,7 @@ public partial class PopupController : MonoBehaviour
             OriginalOnBack = SystemBack.OnSystemBack;
             // The system back key closes the popup; the earlier handler is saved so it can be
             // restored.
-            SystemBack.OnSystemBack = HidePopup;
+            SystemBack.OnSystemBack = () => HidePopup();
             _callBackAction = delegate(bool dummy) 
             { 
                 if (callback != null)
@@ -91,7 +91,7 @@ public partial class PopupController : MonoBehaviour
             // Pauses the game until HidePopup or PopupButtonAction sets the time scale back to 1.
             Time.timeScale = 0;
             OriginalOnBack = SystemBack.OnSystemBack;
-            SystemBack.OnSystemBack = HidePopup;
+            SystemBack.OnSystemBack = () => HidePopup();
             _callBackAction = callback;
             instance.popup2btn.SetActive(true);
             instance.popup2btnTitle.text = title;

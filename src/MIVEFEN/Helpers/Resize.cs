@@ -30,10 +30,10 @@ namespace MIVEFEN.Helpers
             // all becomes (1,2,0.5).
             float newpercentage = percentage/100;
 
-            // On any aspect other than normal this returns before Apply and CleanUp, so done stays
+            // On any aspect other than 16:9 this returns before Apply and CleanUp, so done stays
             // false and no listener is notified.
             if (!forceOnAllAspects)
-                if (Device.ScreenAspect != Device.EAspect.normal) return;
+                if (Device.ScreenAspect != ScreenRatio.Ratio169) return;
 
             if (axis == Axisy.all)
             {

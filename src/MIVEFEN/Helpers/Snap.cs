@@ -60,7 +60,7 @@ namespace MIVEFEN.Helpers
 		protected override void RunLayout(EPriority priority)
 		{
 			// Runs only on 16:9 screens unless forceOnAllAspects is set.
-			if (!forceOnAllAspects && Device.ScreenAspect != EScreenAspect.ASPECT_16v9)
+			if (!forceOnAllAspects && Device.ScreenAspect != ScreenRatio.Ratio169)
 				return;
 
 			// Tries Camera.main, then Camera.current. If both are null, the next line throws.

@@ -73,7 +73,7 @@ namespace MIVEFEN.Utils
 			loadingCoroutine = StartCoroutine(LoadAdAndWait(levelToLoad, actionOnLoad, true));
 		}
 
-		public void LoadGame(MIVEFEN.Utils.ElevelName levelToLoad, System.Action actionOnLoad, bool withAd = true)
+		public void LoadGame(MIVEFEN.Utils.ElevelName levelToLoad, System.Action actionOnLoad = null, bool withAd = true)
 		{
 			loadingCoroutine = StartCoroutine(LoadAdAndWait(levelToLoad, actionOnLoad, withAd));
 		}

@@ -1,0 +1,9 @@
+public partial class PopupController
+{
+    void Awake()
+    {
+        instance = this;
+        if (hideMoreAIOnInit)
+            HideMoreAIObjects();
+    }
+}

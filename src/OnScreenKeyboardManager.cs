@@ -16,7 +16,7 @@ public class OnScreenKeyboardManager : MonoBehaviour
     public static void SetName(Action<string> callback)
     {
         // Any text without a '|' character is accepted as a name.
-        KeyboardInput(MainMenu.playerNameString, @"[^\|]*", callback);
+        KeyboardInput(MainMenu.playerNameString, @"^[^\|]*$", callback);
     }
 
     public static void SetIP(string currentIP, Action<string> callback)

@@ -162,6 +162,7 @@ namespace UnityEngine
     public class TouchScreenKeyboard
     {
         internal static TouchScreenKeyboard current;
+        public static bool visible { get { return current != null && current.active; } }
         public string text;
         public bool active, done;
         public TouchScreenKeyboardType type;

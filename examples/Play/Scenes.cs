@@ -324,7 +324,8 @@ public static class Scenes
                 balls.Add(Ball(t, rack[n], new Vector3((j - row / 2f) * 2 * BallRadius, 0, 5 + row * 1.75f * BallRadius), shadow));
 
         var holles = new Transform[6];
-        Vector3[] pockets = { new Vector3(-5, 0, -10), new Vector3(5, 0, -10), new Vector3(-5, 0, 0), new Vector3(5, 0, 0), new Vector3(-5, 0, 10), new Vector3(5, 0, 10) };
+        // The pockets' mouths lie a little inside the cushions, so that a ball's way into one is open.
+        Vector3[] pockets = { new Vector3(-4.8f, 0, -9.8f), new Vector3(4.8f, 0, -9.8f), new Vector3(-4.9f, 0, 0), new Vector3(4.9f, 0, 0), new Vector3(-4.8f, 0, 9.8f), new Vector3(4.8f, 0, 9.8f) };
         for (int i = 0; i < 6; i++)
         {
             var pocket = Obj("pocket" + i, t, pockets[i]);
@@ -364,6 +365,12 @@ public static class Scenes
         var gameMenu = Obj("gameMenu", t, Vector3.zero).AddComponent<GameMenu>();
         var adjust = Obj("adjust", t, Vector3.zero).AddComponent<AdjustButtonsMenu>();
         adjust.cueController = cue;
+        foreach (var (side, x) in new[] { ("L", 14f), ("R", 18f) })
+        {
+            var button = Box("aim" + side, t, new Vector3(x, 1, -5), new Vector3(3, 1, 2)).AddComponent<AdjustButton>();
+            button.menu = adjust;
+            button.adjustMessage = "Adjust" + side;
+        }
         Send("shot", t, new Vector3(16, 1, -8), cueObject, "Shot").GetComponent<BoxCollider>().size = new Vector3(3, 1, 2);
         var camera2D = Box("camera3D", t, new Vector3(16, 1, 8), new Vector3(3, 1, 2)).AddComponent<Button>();
         camera2D.messageTo = gameMenu.gameObject;

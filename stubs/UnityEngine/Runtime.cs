@@ -38,6 +38,7 @@ namespace UnityEngine
             var p = pending;
             pending = null;
             p?.Invoke();
+            if (held) Host.HoldFrame();
         }
 
         internal static void EndFrame()
@@ -268,13 +269,15 @@ namespace UnityEngine
         {
             for (int i = 0; i < frames; i++)
             {
-                Input.pending = () =>
-                {
-                    Input.mousePosition.x += dx / frames;
-                    if (pressed != null) Engine.SendMessage(pressed, "OnMouseDrag", null, false, false);
-                };
+                Input.pending = () => Input.mousePosition.x += dx / frames;
                 RunFrames(1);
             }
+        }
+
+        /// <summary>While the pointer is held, the pressed object gets OnMouseDrag every frame.</summary>
+        internal static void HoldFrame()
+        {
+            if (pressed != null) Engine.SendMessage(pressed, "OnMouseDrag", null, false, false);
         }
 
         public static void Release()

@@ -137,8 +137,7 @@ public partial class PopupController : MonoBehaviour
         if (activePopup) activePopup.SetActive(false);
         Menu.buttonEnable = true;
         activePopup = null;
-        // Restored unconditionally, so after a win/lose popup this is whatever handler was saved
-        // last.
+        // Restored unconditionally: the handler saved when the popup opened.
         SystemBack.OnSystemBack = OriginalOnBack;
         Time.timeScale = 1;
     }
@@ -158,8 +157,9 @@ public partial class PopupController : MonoBehaviour
         {
 
 
-            // No earlier back handler is saved here; back acts like pressing the non-confirming
+            // The earlier back handler is saved; back acts like pressing the non-confirming
             // button.
+            OriginalOnBack = SystemBack.OnSystemBack;
             SystemBack.OnSystemBack = () => { PopupButton(false); };
             _callBackAction = callback;
             if (win)

@@ -71,7 +71,7 @@ public static class Scenes
     // ---- Loader: the loader, the privacy notice, and the menu that is kept from then on ----
     static void Loader()
     {
-        var loader = Obj("Loader", null, new Vector3(0, 1000, -50), false);
+        var loader = Obj("Loader", null, new Vector3(0, 0, 950), false);
         Box("loaderBackground", loader.transform, Vector3.zero, FullScreen);
         loader.AddComponent<StartLoader>().loaderText = Text("loading", loader.transform, new Vector3(0, 0, -1), "Loading");
         var privacy = Box("privacyNotice", loader.transform, new Vector3(0, 0, -5), FullScreen);
@@ -85,7 +85,8 @@ public static class Scenes
 
     static void Menu()
     {
-        var root = Obj("Menu", null, new Vector3(0, 1000, 0), false);
+        // The menu stands far behind the table's camera, and the table far behind the menu's camera.
+        var root = Obj("Menu", null, new Vector3(0, 0, 1000), false);
         var t = root.transform;
         var camera = Obj("UICamera", t, new Vector3(0, 0, -100)).AddComponent<Camera>();
         camera.tag = "MainCamera";
@@ -149,6 +150,7 @@ public static class Scenes
     static GameObject SetsMenu(Transform parent, GameObject root, Camera camera)
     {
         var sets = Box("sets", parent, new Vector3(0, 0, 1), FullScreen, false);
+        sets.GetComponent<BoxCollider>().center = new Vector3(0, 0, 10); // behind the cards, which DivisionSwipe places at z 0 and up
         sets.AddComponent<Collider2D>();
         sets.AddComponent<AudioSource>();
         var swipe = sets.AddComponent<DivisionSwipe>();

@@ -234,7 +234,7 @@ namespace UnityEngine
             var cam = cams.FirstOrDefault(c =>
             {
                 var v = c.WorldToViewportPoint(target.transform.position);
-                return v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
+                return v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1 && v.z > 0;
             }) ?? cams.FirstOrDefault();
             if (cam == null) return target;
             Input.mousePosition = cam.WorldToScreenPoint(target.transform.position);

@@ -23,7 +23,7 @@ public class MainMenu : MonoBehaviour {
     public static MainMenu instance = null;
     void Awake()
     {
-        noAdsButton.SetActive(false);
+        noAdsButton.SetActive(true);
         instance = this;
         // -1 keeps the screen from dimming while the game runs.
         Screen.sleepTimeout = -1;
@@ -39,7 +39,7 @@ public class MainMenu : MonoBehaviour {
         mainMenu.SetActive(true);
         DontDestroyOnLoad(gameObject);
 
-        // The no-ads button is already hidden above, so this branch only changes noAdsOnInit.
+        // With ads already off, the no-ads button is hidden again.
         if(AdManager.Instance.IsAdsEnabled() == false)
         {
             noAdsButton.SetActive(false);

@@ -121,6 +121,9 @@ public static class Scenes
         Send("leaderboard", main.transform, new Vector3(0, -300, 0), root, "PPPPPPPPPP");
         mainMenu.noAdsButton = Box("noAds", main.transform, new Vector3(400, -300, 0), ButtonSize);
         mainMenu.noAdsButton.AddComponent<PurchaseButton>().type = ShopManager.PurchaseType.noAds;
+        var moreAI = Box("moreAI", main.transform, new Vector3(400, -200, 0), ButtonSize);
+        moreAI.AddComponent<PurchaseButton>().type = ShopManager.PurchaseType.moreAI;
+        Layout(main, camera);
 
         mainMenu.setsMenu = SetsMenu(menuObject.transform, root, camera);
         mainMenu.challengeMenu = ChallengeMenu(menuObject.transform, root, camera);
@@ -136,6 +139,36 @@ public static class Scenes
         challenges.SetActive(true);
         new GameObject("TablesManager").AddComponent<TablesManager>();
         new GameObject("RaterCallback").AddComponent<RaterCB>();
+    }
+
+    /// <summary>The main panel's layout: scaled on 4:3; on 16:9 the coins snap to the top right with
+    /// their icon beside them, the name is resized and the tutorial button moved.</summary>
+    static void Layout(GameObject main, Camera camera)
+    {
+        main.AddComponent<Scale43>();
+        var coins = main.transform.Find("coins").gameObject;
+        var icon = Obj("coinIcon", main.transform, Vector3.zero);
+        var iconSnap = icon.AddComponent<MIVEFEN.Helpers.Snap>();
+        iconSnap.targetSnapType = MIVEFEN.Helpers.Snap.ESnapTarget.snapToReferencedObject;
+        iconSnap.reference = coins.transform;
+        iconSnap.horisontalPosition = MIVEFEN.Helpers.Snap.EFloatHorisontal.Left;
+        iconSnap.margin = new Rect(-60, 0, 0, 0);
+        iconSnap.floatType = MIVEFEN.Helpers.Snap.EFloatAxis.x;
+        iconSnap.priority = MIVEFEN.Helpers.LayoutTemplate.EPriority.atLateStart;
+        var coinsSnap = coins.AddComponent<MIVEFEN.Helpers.Snap>();
+        coinsSnap.cam = camera;
+        coinsSnap.horisontalPosition = MIVEFEN.Helpers.Snap.EFloatHorisontal.Right;
+        coinsSnap.verticalPosition = MIVEFEN.Helpers.Snap.EFloatVertical.Down;
+        coinsSnap.margin = new Rect(0, 0, 100, 60);
+        coinsSnap.priority = MIVEFEN.Helpers.LayoutTemplate.EPriority.atStart;
+        coinsSnap.objectsToInform = new MonoBehaviour[] { iconSnap };
+        var resize = main.transform.Find("name").gameObject.AddComponent<MIVEFEN.Helpers.Resize>();
+        resize.percentage = 80;
+        resize.target = MIVEFEN.Helpers.LayoutTemplate.ETarget.both;
+        resize.priority = MIVEFEN.Helpers.LayoutTemplate.EPriority.atAwake;
+        var move = main.transform.Find("tutorial").gameObject.AddComponent<MIVEFEN.Helpers.Move>();
+        move.newPosition = new Vector3(0, 20, 0);
+        move.priority = MIVEFEN.Helpers.LayoutTemplate.EPriority.atAwake;
     }
 
     static ChallengeModeManager.ChallengeSet ChallengeSet(string folder)
@@ -272,7 +305,7 @@ public static class Scenes
         }
         var more = Box("MoreUIButton", level.transform, new Vector3(0, -200, -1), ButtonSize);
         more.AddComponent<PurchaseButton>().type = ShopManager.PurchaseType.moreAI;
-        popups.moreAIObjects = new[] { more };
+        popups.moreAIObjects = new[] { more, parent.Find("menu/main/moreAI").gameObject };
         popups.Loader = Box("loadingOverlay", parent, new Vector3(0, 0, -20), FullScreen, false);
     }
 
@@ -284,8 +317,16 @@ public static class Scenes
         raterWindow.inputBlocker = Box("raterBlocker", rater.transform, new Vector3(0, 0, -25), FullScreen, false);
         raterWindow.raterWindow = Obj("rate", window.transform, Vector3.zero);
         Text("raterText", raterWindow.raterWindow.transform, new Vector3(0, 100, -1), "Do you like the game?");
+        string[] actions = { "later", "low", "high" };
+        for (int i = 0; i < actions.Length; i++)
+        {
+            int action = i;
+            Box(actions[i], raterWindow.raterWindow.transform, new Vector3(-250 + 250 * i, -100, -1), ButtonSize)
+                .AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => raterWindow.RateAction(action));
+        }
         raterWindow.thanksWindow = Obj("thanks", window.transform, Vector3.zero, false);
         Text("thanksText", raterWindow.thanksWindow.transform, new Vector3(0, 100, -1), "Thank you!");
+        Send("close", raterWindow.thanksWindow.transform, new Vector3(0, -100, -1), window, "CloseRater");
         rater.raterWindow = window;
     }
 
@@ -332,6 +373,7 @@ public static class Scenes
         {
             var pocket = Obj("pocket" + i, t, pockets[i]);
             pocket.AddComponent<HolleController>();
+            pocket.AddComponent<showThis>();
             pocket.AddComponent<Rigidbody>().isKinematic = true;
             var trigger = Obj("trigger", pocket.transform, Vector3.zero);
             trigger.layer = HolleLayer;
@@ -407,6 +449,8 @@ public static class Scenes
         ball.isMain = id == 0;
         ball.ballType = id == 0 ? BallController.BallType.cb : id == 8 ? BallController.BallType.black : id < 8 ? BallController.BallType.solid : BallController.BallType.striped;
         g.AddComponent<AddShadow>().shadow = shadow;
+        g.AddComponent<GuiBall>().id = id;
+        g.AddComponent<ShowBallIcon>();
         return ball;
     }
 

@@ -175,8 +175,24 @@ namespace UnityEngine
     }
 }
 
+
+namespace UnityEngine.Events
+{
+    public class UnityEvent
+    {
+        readonly System.Collections.Generic.List<System.Action> listeners = new System.Collections.Generic.List<System.Action>();
+        public void AddListener(System.Action call) { listeners.Add(call); }
+        public void Invoke() { foreach (var call in listeners.ToArray()) call(); }
+    }
+}
+
 namespace UnityEngine.UI
 {
-    /// <summary>Unity's UI module: nothing of it is used beyond the namespace.</summary>
-    public abstract class Graphic : Behaviour { }
+    /// <summary>Unity's UI button: a tap on it calls what its onClick holds.</summary>
+    public class Button : MonoBehaviour
+    {
+        public class ButtonClickedEvent : Events.UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        void OnMouseUpAsButton() { onClick.Invoke(); }
+    }
 }

@@ -44,6 +44,7 @@ public class ChallengeTests
         screen = Win(1);
         Assert.Contains("popup: winLoose (You win)", screen);
         Assert.Contains("continue: \"Continue\"", screen);
+        Assert.Contains("currentActivity.ShowAdmobs()", Host.Calls);
         Assert.Equal(1, PlayerPrefs.GetInt("zensazo.pool10.set.2challenge.1"));
 
         TestGame.Do("click continue");

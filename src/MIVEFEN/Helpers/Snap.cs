@@ -7,7 +7,7 @@ namespace MIVEFEN.Helpers
 	/// Places this transform at a screen edge or centre, or beside a reference object, then tells
 	/// listeners that the layout ran.
 	/// </summary>
-	public class Snap : LayoutTemplate, ILayout
+	public class Snap : LayoutTemplate, ILayout, IEventReceiver
 	{
 		#region EVENTS
 		#region IMPLEMENTATION OF ILAYOUT
@@ -185,5 +185,13 @@ namespace MIVEFEN.Helpers
 		{
 		}
 		#endregion IMPLEMENTATION OF ILAYOUT
+
+		/// <summary>
+		/// Snaps again once the object it is told about has been laid out, such as its reference.
+		/// </summary>
+		public void OnEventEndedReceiver()
+		{
+			RunLayout(priority);
+		}
 	}
 }

@@ -17,7 +17,7 @@ public static class Scenes
         Host.RegisterScene("GameStart", GameStart);
         Host.RegisterScene("Game", Game);
         Host.RegisterPrefab("backgroundLoader", g => { });
-        Host.RegisterPrefab("GameRater", g => Rater(g.transform));
+        Host.RegisterPrefab("GameRater", Rater);
     }
 
     // ---- helpers ----
@@ -130,7 +130,7 @@ public static class Scenes
         mainMenu.multiMenu = MultiMenu(menuObject.transform, root);
 
         Popups(t, popups);
-        Rater(t);
+        Rater(Obj("GameRater", t, Vector3.zero));
         root.SetActive(true);
 
         var challenges = new GameObject("ChallengeModeManager");
@@ -309,9 +309,9 @@ public static class Scenes
         popups.Loader = Box("loadingOverlay", parent, new Vector3(0, 0, -20), FullScreen, false);
     }
 
-    static void Rater(Transform parent)
+    static void Rater(GameObject raterObject)
     {
-        var rater = Obj("GameRater", parent, Vector3.zero).AddComponent<GameRater>();
+        var rater = raterObject.AddComponent<GameRater>();
         var window = Obj("raterWindow", rater.transform, new Vector3(0, 0, -30), false);
         var raterWindow = window.AddComponent<RaterWindow>();
         raterWindow.inputBlocker = Box("raterBlocker", rater.transform, new Vector3(0, 0, -25), FullScreen, false);

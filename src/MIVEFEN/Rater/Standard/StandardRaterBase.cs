@@ -28,7 +28,7 @@ namespace MIVEFEN.Rater.Standard
             }
         }
 
-        private Func<int> session, gameCounter, gameBalance, wonInARow;
+        private Func<int> gameCounter, wonInARow;
         private Func<bool> canShow;
         private Action show;
         private Action<string, string> analyticsAction;
@@ -41,9 +41,7 @@ namespace MIVEFEN.Rater.Standard
 
         public void Init(Func<int> session, Func<int> gameCounter, Func<int> gameBalance, Func<int> wonInARow, Func<bool> canShow, Action show)
         {
-            this.session = session;
             this.gameCounter = gameCounter;
-            this.gameBalance = gameBalance;
             this.wonInARow = wonInARow;
             this.canShow = canShow;
             this.show = show;

@@ -20,7 +20,6 @@ namespace UnityEngine
     }
     public class Sprite : Object { }
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
@@ -40,10 +39,8 @@ namespace UnityEngine
     public class AudioClip : Object { }
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public AudioClip lastPlayed;
         public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
-        public void Play() { lastPlayed = clip; }
     }
 
     public static class Debug
@@ -72,7 +69,6 @@ namespace UnityEngine
 
     public abstract class PropertyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
     public class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }

@@ -107,7 +107,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true); }
 
         public static GameObject FindWithTag(string tag) { return Engine.Objects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject Find(string name) { return Engine.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
     }
 
@@ -174,7 +173,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
     }
 
     public enum Space { World, Self }
@@ -208,8 +206,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentT is null ? this : parentT.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public Transform Find(string path)
         {
@@ -245,7 +241,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(localRotation) * ((parentT is null ? w : parentT.InverseTransformPoint(w)) - localPosition);
             return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value, Vector3.up); } }
         public Vector3 right { get { return rotation * Vector3.right; } }

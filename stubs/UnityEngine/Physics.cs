@@ -165,11 +165,6 @@ namespace UnityEngine
             return Cast(ray, radius, maxDistance, layerMask).ToArray();
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return SphereCast(ray, 0, out hitInfo, maxDistance, layerMask);
-        }
-
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(ray, 0, maxDistance, layerMask).ToArray();

@@ -20,16 +20,13 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition;
-        internal static bool down, held, up;
+        internal static bool held, up;
         internal static Action pending;
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
 
-        public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
 
         internal static void BeginFrame()
         {
@@ -43,7 +40,7 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            down = up = false;
+            up = false;
             keysDown.Clear();
             keysUp.Clear();
         }
@@ -112,7 +109,6 @@ namespace UnityEngine
             var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public static class PlayerPrefs
@@ -126,19 +122,12 @@ namespace UnityEngine
             return values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue;
         }
         public static void SetInt(string key, int value) { values[key] = Of(value); }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
-        }
-        public static void SetFloat(string key, float value) { values[key] = Of(value); }
         public static string GetString(string key, string defaultValue = "")
         {
             return values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         }
         public static void SetString(string key, string value) { values[key] = Of(value); }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
         public static void Save() { if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(values)); }
 
         internal static void Open(string path)
@@ -257,7 +246,7 @@ namespace UnityEngine
             pressed = PointAt(target);
             Input.pending = () =>
             {
-                Input.down = Input.held = true;
+                Input.held = true;
                 if (pressed != null) Engine.SendMessage(pressed, "OnMouseDown", null, false, false);
             };
             RunFrames(1);

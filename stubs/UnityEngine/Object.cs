@@ -30,7 +30,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, null); }
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj) { Engine.Keep(obj); }
         public static Object FindObjectOfType(Type type) { return Engine.Find(type).FirstOrDefault(); }
@@ -175,8 +174,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
     }
 
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform parentT;
@@ -253,14 +250,8 @@ namespace UnityEngine
             if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d, worldUp);
         }
         public void LookAt(Transform target) { LookAt(target.position); }
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-        public void Rotate(Vector3 axis, float angle, Space space)
-        {
-            if (space == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
+        public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
         public void Translate(Vector3 translation) { position += rotation * translation; }
-        public void Translate(Vector3 translation, Space space) { position += space == Space.Self ? rotation * translation : translation; }
     }
 }

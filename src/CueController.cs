@@ -1,4 +1,5 @@
 using System.Linq;
+using MIVEFEN.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -97,11 +98,17 @@ public class CueController : MonoBehaviour
             return;
         shotInProgress = false;
 
-        bool pottedObjectBall = false;
+        bool pottedObjectBall = false, pottedBlack = false;
         for (int i = 0; i < ballControllers.Length; i++)
-            pottedObjectBall |= !ballControllers[i].isMain && ballControllers[i].ballIsOut && !outBeforeShot[i];
+        {
+            bool potted = !ballControllers[i].isMain && ballControllers[i].ballIsOut && !outBeforeShot[i];
+            pottedObjectBall |= potted;
+            pottedBlack |= potted && ballControllers[i].ballType == BallController.BallType.black;
+        }
         // The shooter keeps the turn only for an object ball potted without the cue ball.
         bool keepTurn = pottedObjectBall && !cueBall.ballIsOut;
+        // The black wins when it was the last object ball and the cue ball stayed on the table.
+        bool shooterWins = ballControllers.All(b => b.isMain || b.ballIsOut) && !cueBall.ballIsOut;
 
         if (cueBall.ballIsOut)
         {
@@ -113,7 +120,33 @@ public class CueController : MonoBehaviour
 
         if (ChallengeModeManager.challengeMode)
             ChallengeModeManager.OnAfterShot();
+        else if (VsAIModeManager.vsAImode && pottedBlack)
+            EndVsComputer(shooterWins != VsAIModeManager.aiControl);
         else if (VsAIModeManager.vsAImode)
+        {
+            // The black is the last ball: the computer plays it once every other object ball is out.
+            if (ballControllers.All(b => b.isMain || b.ballIsOut || b.ballType == BallController.BallType.black))
+                AIBase.aiBallType = (int)BallController.BallType.black;
             VsAIModeManager.instance.ChangeQueue(keepTurn != VsAIModeManager.aiControl);
+        }
+    }
+
+    /// <summary>
+    /// Shows the result from the player's side: Play Again starts a new game at the same level, the
+    /// other button returns to the main menu.
+    /// </summary>
+    void EndVsComputer(bool playerWon)
+    {
+        PopupController.WinLoosePopup(playerWon, confirm =>
+        {
+            AIBase.aiBallType = 0;
+            VsAIModeManager.aiControl = false;
+            ElevelName level = confirm ? ElevelName.Game : ElevelName.GameStart;
+            System.Action onLoad = confirm ? null : GameManager.mainMenu.ShowMainMenu;
+            if (playerWon)
+                GameStarterAndEnder.Instance.WonGame(level, onLoad);
+            else
+                GameStarterAndEnder.Instance.LostGame(level, onLoad);
+        });
     }
 }

@@ -148,6 +148,30 @@ public class VsComputerTests
     }
 
     [Fact]
+    public void TheBlackIsPlayedLastAndPottingItEndsTheGame()
+    {
+        var cue = StartLevel(1);
+        Layout(cue, (8, 2, 4));
+        TestGame.Do("click shot");
+        string screen = TestGame.Do("wait 3");
+        Assert.Contains("last force 1.00", screen);
+        Assert.Contains("your turn", screen);
+
+        TestGame.Do("click shot");
+        TestGame.Do("pot 8 1");
+        Assert.Contains("popup: winLoose (You win)", TestGame.Do("wait 2"));
+        TestGame.Do("click continue");
+        TestGame.Do("click later");
+        Assert.Contains("balls 0 1 2 3 4 5 6 7 8 9 10 11 12 13 14 15 |", TestGame.Do("wait 1"));
+        Assert.Equal(1, AILevelButton.selectedLevel);
+
+        TestGame.Do("click shot");
+        TestGame.Do("pot 8 2");
+        Assert.Contains("popup: winLoose (You lose)", TestGame.Do("wait 2"));
+        Assert.Contains("vsComputer", TestGame.Do("click leave"));
+    }
+
+    [Fact]
     public void WithoutAClearPotTheComputerFallsBackToAReachableBallThenToTheBaseShot()
     {
         // Ball 1 (the computer's solids) can be reached, but stripes stand on both of its pocket lines.

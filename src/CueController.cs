@@ -43,12 +43,12 @@ public class CueController : MonoBehaviour
 
     void Start()
     {
-        // Balls beyond the challenge's count are left off the table.
+        // The challenge's count includes the cue ball (id 0); the balls beyond it are left off the table.
         if (ChallengeModeManager.challengeMode)
         {
             foreach (BallController bc in ballControllers)
             {
-                if (bc.id <= ChallengeModeManager.GetBallsCount())
+                if (bc.id < ChallengeModeManager.GetBallsCount())
                     bc.transform.position = ChallengeModeManager.GetBallPosition(bc.id);
                 else
                 {

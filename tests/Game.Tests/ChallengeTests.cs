@@ -41,7 +41,8 @@ public class ChallengeTests
         Assert.Equal("Game", Application.loadedLevelName);
         Assert.Contains("shotsLeft: \"Shots left: 3\"", screen);
         Assert.Contains("table: balls 0 1 2 |", screen);
-        screen = Win(1);
+        Assert.DoesNotContain("popup:", Win(1));
+        screen = Win(2);
         Assert.Contains("popup: winLoose (You win)", screen);
         Assert.Contains("continue: \"Continue\"", screen);
         Assert.Contains("currentActivity.ShowAdmobs()", Host.Calls);
@@ -96,7 +97,8 @@ public class ChallengeTests
         TestGame.Do("wait 1");
         TestGame.Do("click set2");
         TestGame.Do("click challenge6");
-        Assert.Contains("popup: winLoose (You win)", Win(1, 2, 3));
+        Win(1, 2);
+        Assert.Contains("popup: winLoose (You win)", Win(3, 4));
         TestGame.Do("click continue");
         string screen = TestGame.Do("wait 1");
         Assert.Equal("GameStart", Application.loadedLevelName);

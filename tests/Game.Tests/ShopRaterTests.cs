@@ -34,6 +34,8 @@ public class ShopRaterTests
         TestGame.Do("click shot");
         TestGame.Do("touch 1");
         TestGame.Do("pot 1 4");
+        TestGame.Do("touch 2");
+        TestGame.Do("pot 2 4");
         TestGame.Do("wait 2");
         TestGame.Do("click leave");
         return TestGame.Do("wait 1");

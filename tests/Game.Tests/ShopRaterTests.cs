@@ -56,7 +56,7 @@ public class ShopRaterTests
         Assert.False(PlayerPrefs.HasKey(ConstantsManager.raterRatedPrefsString));
         Assert.DoesNotContain("raterText", WinAChallenge(false));       // once a session
 
-        TestGame.ToMenu(prefs);
+        Assert.DoesNotContain("raterText", TestGame.ToMenu(prefs));   // a later start: not before a game
         Assert.Contains("raterText", WinAChallenge(true));
         Assert.Contains("thanksText", TestGame.Do("click high"));
         Assert.DoesNotContain("thanksText", TestGame.Do("click close"));

@@ -62,6 +62,7 @@ public class GameMenu : MonoBehaviour
             // prize 100 and minCoins 0, the result is 0, not -50.
             ServerController.serverController.coins = Mathf.Clamp(ServerController.serverController.coins, ServerController.serverController.minCoins, ServerController.serverController.maxCoins);
             SecurePrefs.SetInt("zensazo.pool10.player.coins", ServerController.serverController.coins);
+            GameManager.mainMenu.SendMessage("UpdateCoins");
             // Sending an event to the other player that this player is quitting
             ServerController.serverController.SendRPCToNetworkView("OnOtherForceDisconnected");
             // Disconnect comes after the RPC so the opponent is notified while still connected.

@@ -101,6 +101,7 @@ public class MultiModeManager : MonoBehaviour
             }
             else
             {
+                ServerController.serverController.prize = int.Parse(hostArray[n].comment);
                 HostData hostData = new HostData();
                 hostData.ip = hostArray[n].ip;
                 hostData.port = hostArray[n].port;

@@ -75,8 +75,8 @@ public class LanTests
         Assert.Contains("last force 0.00", TestGame.Do("click shot"));
 
         TestGame.Do("key escape");
-        TestGame.Do("click ok");
-        Assert.Equal(490, PlayerPrefs.GetInt("zensazo.pool10.player.coins"));
+        Assert.Contains("coins: \"480\"", TestGame.Do("click ok"));
+        Assert.Equal(480, PlayerPrefs.GetInt("zensazo.pool10.player.coins"));
         Assert.Contains("RPC OnOtherForceDisconnected() to Others", Host.Calls);
         Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
         Assert.Empty(Host.Errors);

@@ -147,7 +147,7 @@ public static class Scenes
     {
         main.AddComponent<Scale43>();
         var coins = main.transform.Find("coins").gameObject;
-        var icon = Obj("coinIcon", main.transform, Vector3.zero);
+        var icon = Obj("coinIcon", main.transform, new Vector3(0, 300, 0));
         var iconSnap = icon.AddComponent<MIVEFEN.Helpers.Snap>();
         iconSnap.targetSnapType = MIVEFEN.Helpers.Snap.ESnapTarget.snapToReferencedObject;
         iconSnap.reference = coins.transform;

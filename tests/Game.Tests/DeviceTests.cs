@@ -90,6 +90,7 @@ public class DeviceTests
         Transform main = GameObject.Find("main").transform;
         Assert.Equal(540, main.Find("coins").position.x, 3);
         Assert.Equal(480, main.Find("coinIcon").position.x, 3);
+        Assert.Equal(main.Find("coins").position.y, main.Find("coinIcon").position.y, 3);
         Assert.Equal(0.8f, main.Find("name").localScale.x, 3);
         Assert.Equal(-280, main.Find("tutorial").localPosition.y, 3);
         Assert.Equal(1, main.localScale.x);

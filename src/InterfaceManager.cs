@@ -11,16 +11,14 @@ public class InterfaceManager : MonoBehaviour {
 	}
 
 	static public void HideProfiles() {
-		// Throws if either tagged object is missing or inactive, since FindWithTag returns only
-		// active objects.
-		GameObject leftProfile = GameObject.FindWithTag("ProfileL");
-		GameObject rightProfile = GameObject.FindWithTag("ProfileR");
+		GameObject leftProfile = instance.profileLeft;
+		GameObject rightProfile = instance.profileRight;
 		leftProfile.SetActive(false);
 		rightProfile.SetActive(false);
 	}
 
 	static public void HidePrize() {
-		GameObject prize = GameObject.FindWithTag("prizeetc");
+		GameObject prize = instance.prize;
 		prize.SetActive(false);
 	}
 }

@@ -431,9 +431,7 @@ public static class Scenes
 
         var interfaceManager = Obj("interface", t, Vector3.zero).AddComponent<InterfaceManager>();
         interfaceManager.profileLeft = Text("playerProfile", t, new Vector3(-16, 1, 10), "Player 1").gameObject;
-        interfaceManager.profileLeft.tag = "ProfileL";
         interfaceManager.profileRight = Text("opponentProfile", t, new Vector3(16, 1, 10), "Player 2").gameObject;
-        interfaceManager.profileRight.tag = "ProfileR";
         interfaceManager.prize = gui;
         root.SetActive(true);
     }

@@ -151,6 +151,8 @@ public class DeviceTests
 
         InterfaceManager.HideProfiles();
         InterfaceManager.HidePrize();
+        InterfaceManager.HideProfiles(); // a second time, with the profiles already hidden
+        InterfaceManager.HidePrize();
         Assert.Null(GameObject.Find("playerProfile"));
         Assert.Null(GameObject.Find("prizeShots"));
     }

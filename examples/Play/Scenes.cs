@@ -158,8 +158,8 @@ public static class Scenes
         var coinsSnap = coins.AddComponent<MIVEFEN.Helpers.Snap>();
         coinsSnap.cam = camera;
         coinsSnap.horisontalPosition = MIVEFEN.Helpers.Snap.EFloatHorisontal.Right;
-        coinsSnap.verticalPosition = MIVEFEN.Helpers.Snap.EFloatVertical.Down;
-        coinsSnap.margin = new Rect(0, 0, 100, 60);
+        coinsSnap.verticalPosition = MIVEFEN.Helpers.Snap.EFloatVertical.Up;
+        coinsSnap.margin = new Rect(0, 60, 100, 0);
         coinsSnap.priority = MIVEFEN.Helpers.LayoutTemplate.EPriority.atStart;
         coinsSnap.objectsToInform = new MonoBehaviour[] { iconSnap };
         var resize = main.transform.Find("name").gameObject.AddComponent<MIVEFEN.Helpers.Resize>();

@@ -74,7 +74,7 @@ namespace MIVEFEN.Helpers
 			}
 
 			// ScreenToWorldPoint reads z as the distance in front of the camera, not as a world z.
-			Vector3 screenPosition = new Vector3(0f, 0f, cam.transform.position.z);
+			Vector3 screenPosition = new Vector3(0f, 0f, -cam.transform.position.z);
 
 
 
@@ -97,10 +97,10 @@ namespace MIVEFEN.Helpers
 			switch (verticalPosition)
 			{
 				case EFloatVertical.Up:
-					screenPosition.y = 0 + margin.y;
+					screenPosition.y = Screen.height - margin.y;
 					break;
 				case EFloatVertical.Down:
-					screenPosition.y = Screen.height - margin.height;
+					screenPosition.y = 0 + margin.height;
 					break;
 				case EFloatVertical.Center:
 					screenPosition.y = Screen.height / 2;

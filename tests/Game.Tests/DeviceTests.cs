@@ -95,6 +95,18 @@ public class DeviceTests
         Assert.Equal(-280, main.Find("tutorial").localPosition.y, 3);
         Assert.Equal(1, main.localScale.x);
 
+        // On a scaled object the collider is resized in its own units; a move finishes its run.
+        var scaled = new GameObject("scaled");
+        scaled.transform.localScale = new Vector3(2, 2, 2);
+        scaled.AddComponent<BoxCollider>();
+        var resize = scaled.AddComponent<MIVEFEN.Helpers.Resize>();
+        resize.percentage = 50;
+        resize.target = MIVEFEN.Helpers.LayoutTemplate.ETarget.boxCollider;
+        scaled.AddComponent<MIVEFEN.Helpers.Move>().destroyIfDone = true;
+        Host.RunFrames(2);
+        Assert.Equal(0.5f, scaled.GetComponent<BoxCollider>().size.x, 3);
+        Assert.Null(scaled.GetComponent<MIVEFEN.Helpers.Move>());
+
         Host.SetScreen(1024, 768);
         try
         {

@@ -44,10 +44,10 @@ namespace MIVEFEN.Helpers
             _collider = GetComponent<BoxCollider>();
             _transform = GetComponent<Transform>();
 
-            // The collider size is captured once here from the world-space bounds. Later changes
+            // The collider size is captured once here, in its own units. Later changes
             // to the collider are not seen by subclasses that scale this snapshot.
             if (_collider != null)
-                colliderScale = new Vector3(_collider.bounds.size.x, _collider.bounds.size.y, _collider.bounds.size.z);
+                colliderScale = new Vector3(_collider.size.x, _collider.size.y, _collider.size.z);
 
             transformScale = _transform.localScale;
 

@@ -32,6 +32,7 @@ namespace MIVEFEN.Helpers
             }
             if (onLauoutOperationEnded != null)
                 onLauoutOperationEnded();
+            CleanUp();
         }
 
         #endregion

@@ -27,8 +27,9 @@ public class OnScreenKeyboardManager : MonoBehaviour
     public static void SetPort(int currentPort, Action<int> callback)
     {
         int port;
-        KeyboardInput(currentPort.ToString(), @"[0-9][0-9]*", (s) => {
-            port = int.Parse(s);
+        KeyboardInput(currentPort.ToString(), @"^[0-9]+$", (s) => {
+            // Too many digits for an int leave port at 0, so it falls back too.
+            int.TryParse(s, out port);
             // Ports outside 1024 to 65535 fall back to 6023, e.g. 80 becomes 6023.
             if (port < 1024 || port > 65535)
                 port = 6023;
@@ -61,12 +62,13 @@ public class OnScreenKeyboardManager : MonoBehaviour
             }
 
         }
-        if(kb.active){
+        if(kb != null && kb.active){
             while (!kb.done)
                 yield return null;
         }
 
-        result = kb.text;
+        if (kb != null)
+            result = kb.text;
         // Empty or non-matching input keeps the original text, so the callback always receives a
         // value.
         if (result == string.Empty)

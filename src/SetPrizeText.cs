@@ -24,7 +24,7 @@ public class SetPrizeText : MonoBehaviour
             prize =>
             {
                 int prizeValue;
-                if ((prizeValue = int.Parse(prize)) <= SecurePrefs.GetInt("zensazo.pool10.player.coins", 500))
+                if (int.TryParse(prize, out prizeValue) && prizeValue <= SecurePrefs.GetInt("zensazo.pool10.player.coins", 500))
                 {
                     thisText.text = prizeValue.ToString();
                 }

@@ -47,6 +47,10 @@ namespace MIVEFEN.Rater.Standard
         {
             get
             {
+                if (gameCounter < 0)
+                {
+                    LoadData();
+                }
                 return gameCounter;
             }
         }
@@ -88,6 +92,10 @@ namespace MIVEFEN.Rater.Standard
 
         public static void AddGameCounter()
         {
+            if (gameCounter < 0)
+            {
+                LoadData();
+            }
             gameCounter++;
             Save();
         }

@@ -45,7 +45,6 @@ namespace MIVEFEN.Rater.Standard
             this.wonInARow = wonInARow;
             this.canShow = canShow;
             this.show = show;
-            session(); // loads the saved counts, so that their loading is not taken for a game
             lastGameCounter = gameCounter();
         }
 

@@ -211,11 +211,13 @@ public class AIv2 : AIBase
 				}
 				while (valid && !foundHit);
 
-				// Recentres the pivot and aim on the ball before sweeping the other way.
-				ballVelocityOrient = ballVelocityOrientOrig;
+				// Recentres the pivot, and the aim unless a pocket line was found, on the ball; a found
+				// line skips the other way.
+				if (!foundHit)
+					ballVelocityOrient = ballVelocityOrientOrig;
 				cueController.cuePivot.LookAt(bc.transform.position + cueController.ballRadius * Vector3.up);
 				
-				foundHit = foundOwnBall = valid = false;
+				foundOwnBall = valid = false;
 				
 				if(!foundHit)
 				{

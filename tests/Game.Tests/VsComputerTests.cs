@@ -96,6 +96,12 @@ public class VsComputerTests
         Vector3 ball = cue.cuePivot.position + 8 * line;
         Layout(cue, (1, ball.x, ball.z));
         AssertAim(cue, ball, 1, ComputerShot(cue));
+
+        // Straight on, ball 1 meets the far cushion: the clockwise sweep's cut into pocket 4 is taken.
+        cue = StartLevel(0);
+        Layout(cue, (1, 0, 2));
+        Vector3 velocity = ComputerShot(cue);
+        Assert.InRange(Math.Atan2(velocity.x, velocity.z) * 180 / Math.PI, 0.5, 4.1);
     }
 
     [Fact]

@@ -57,6 +57,7 @@ public class DivisionSwipe : MonoBehaviour {
 			kick -= kick / 30;
 
 		} else  if(kick != 0 && !onTouch){
+			kick = 0;
 			StartCoroutine  (SetAtNearest());
 		}
 
@@ -82,9 +83,8 @@ public class DivisionSwipe : MonoBehaviour {
 	}
 
 	public void OnTouchDown1() {
-        // The string overload stops only coroutines started by name, so snaps started through the
-        // IEnumerator keep running.
-        StopCoroutine("SetAtNearest");
+        // Stops any snap still running, so it does not move the cards against the drag.
+        StopAllCoroutines();
         kick = 0;
         time = Time.time;
         onTouch = true;

@@ -30,6 +30,7 @@ public class Pager : MonoBehaviour
             page = 0;
         if (page > numPages - 1)
             page = numPages - 1;
+        StopAllCoroutines();
         StartCoroutine(SetPageC(page));
     }
 
@@ -41,8 +42,8 @@ public class Pager : MonoBehaviour
         float timer = 0;
         currentPage = page;
         pageNumber.text = (currentPage + 1) + "/" + numPages;
-        // Slides until the first page's position matches the target page; each SetPage starts
-        // another coroutine, so several can run at once.
+        // Slides until the first page's position matches the target page; each SetPage stops
+        // the slide that ran before.
         while (Mathf.Abs(actualPage - currentPage) > 0.01f)
         {
 

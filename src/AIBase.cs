@@ -26,7 +26,7 @@ public class AIBase : MonoBehaviour
 			{
 				continue;
 			}
-			if((int)item.ballType == aiBallType || aiBallType == 0)
+			if((int)item.ballType == aiBallType || aiBallType == (int)BallController.BallType.NoneBall)
 			{				
 				cueController.AICueControl(item.transform.position, 1.0f);
 				return;

@@ -57,7 +57,7 @@ public class AIv2 : AIBase
 				continue;
 			}
 
-			if ((int)bc.ballType == aiBallType || aiBallType == 0)
+			if ((int)bc.ballType == aiBallType || aiBallType == (int)BallController.BallType.NoneBall)
 			{
 				//*************************** CALC THE MIDDLE VECTOR	
 				cueController.cuePivot.LookAt(bc.transform.position + cueController.ballRadius * Vector3.up);
@@ -130,7 +130,7 @@ public class AIv2 : AIBase
 								// Own ball means not the cue ball and equal to aiBallType. When
 								// aiBallType is 0, it is any ball but the black.
 								foundOwnBall = (currentHitBallController.ballType != BallController.BallType.cb && 
-									(currentHitBallController.ballType == (BallController.BallType)aiBallType || ((aiBallType == 0)
+									(currentHitBallController.ballType == (BallController.BallType)aiBallType || ((aiBallType == (int)BallController.BallType.NoneBall)
 										&& currentHitBallController.ballType != BallController.BallType.black)));
 								
 								if(foundOwnBall)
@@ -265,7 +265,7 @@ public class AIv2 : AIBase
 								if (valid) 
 								{
 									foundOwnBall = (currentHitBallController.ballType != BallController.BallType.cb && 
-										(currentHitBallController.ballType == (BallController.BallType)aiBallType || ((aiBallType == 0)
+										(currentHitBallController.ballType == (BallController.BallType)aiBallType || ((aiBallType == (int)BallController.BallType.NoneBall)
 											&& currentHitBallController.ballType != BallController.BallType.black)));
 									
 									if(foundOwnBall)

@@ -12,8 +12,8 @@ public class ChallengeCompletion : MonoBehaviour {
 	private int CheckSet() {
 		int set = 0;
 		for(int i = 0; i < 40; i++) {
-			if(SecurePrefs.GetInt("zensazo.pool10.set." + this.set.ToString() + 
-			                "challenge." + i.ToString(), 0) != 0) {
+			if(SecurePrefs.GetInt(ConstantsManager.SetPrefix + this.set.ToString() + 
+			                ConstantsManager.ChallengePrefix + i.ToString(), 0) != 0) {
 				set++;
 			}
 		}

@@ -75,7 +75,7 @@ public class ChallengeModeManager : MonoBehaviour
             return true;
         // The challenge asset is parsed only to read its group, which is part of the unlock key.
         var ch = Challenge.Load(_instance.allSets[set].challengeInfo[challenge]);
-        var res = SecurePrefs.GetInt("zensazo.pool10.set." + ch.challengeGroup + "challenge." + challenge, 0);
+        var res = SecurePrefs.GetInt(ConstantsManager.SetPrefix + ch.challengeGroup + ConstantsManager.ChallengePrefix + challenge, 0);
         return res == 0 ? false : true;
     }
 
@@ -200,9 +200,9 @@ public class ChallengeModeManager : MonoBehaviour
         {
             // A win marks this challenge and the next one as unlocked; on the last challenge of a
             // set the next id has no asset but the key is still written.
-            SecurePrefs.SetInt("zensazo.pool10.set." + currentChallenge.challengeGroup + "challenge." + currentChallenge.challengeID, 1);
+            SecurePrefs.SetInt(ConstantsManager.SetPrefix + currentChallenge.challengeGroup + ConstantsManager.ChallengePrefix + currentChallenge.challengeID, 1);
             int ncID = currentChallenge.challengeID + 1;
-            SecurePrefs.SetInt("zensazo.pool10.set." + currentChallenge.challengeGroup + "challenge." + ncID, 1);
+            SecurePrefs.SetInt(ConstantsManager.SetPrefix + currentChallenge.challengeGroup + ConstantsManager.ChallengePrefix + ncID, 1);
             PopupController.WinLoosePopup(true, (confirm) =>
             {
                 if (confirm)

@@ -4,6 +4,6 @@ public class CoinsText : MonoBehaviour {
     public TextMesh thisText;
     private void OnEnable() {
         // Shows 500 until a coin balance has been saved.
-        thisText.text = SecurePrefs.GetInt("zensazo.pool10.player.coins", 500).ToString();
+        thisText.text = SecurePrefs.GetInt(ConstantsManager.playerCoinsPrefsString, ConstantsManager.startCoins).ToString();
     }
 }

@@ -139,7 +139,7 @@ public class CueController : MonoBehaviour
     {
         PopupController.WinLoosePopup(playerWon, confirm =>
         {
-            AIBase.aiBallType = 0;
+            AIBase.aiBallType = (int)BallController.BallType.NoneBall;
             VsAIModeManager.aiControl = false;
             ElevelName level = confirm ? ElevelName.Game : ElevelName.GameStart;
             System.Action onLoad = confirm ? null : GameManager.mainMenu.ShowMainMenu;

@@ -61,7 +61,7 @@ public class GameMenu : MonoBehaviour
             // Clamp keeps the saved balance within minCoins..maxCoins. For example, with coins 50,
             // prize 100 and minCoins 0, the result is 0, not -50.
             ServerController.serverController.coins = Mathf.Clamp(ServerController.serverController.coins, ServerController.serverController.minCoins, ServerController.serverController.maxCoins);
-            SecurePrefs.SetInt("zensazo.pool10.player.coins", ServerController.serverController.coins);
+            SecurePrefs.SetInt(ConstantsManager.playerCoinsPrefsString, ServerController.serverController.coins);
             GameManager.mainMenu.SendMessage("UpdateCoins");
             // Sending an event to the other player that this player is quitting
             ServerController.serverController.SendRPCToNetworkView("OnOtherForceDisconnected");

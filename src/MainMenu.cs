@@ -25,13 +25,13 @@ public class MainMenu : MonoBehaviour {
     {
         noAdsButton.SetActive(true);
         instance = this;
-        // -1 keeps the screen from dimming while the game runs.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen from dimming while the game runs.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         SystemBack.OnSystemBack = ExitPopup;
 
-        playerNameString = PlayerPrefs.GetString("zensazo.pool10.player.name", "Player");
+        playerNameString = PlayerPrefs.GetString(ConstantsManager.PlayerNamePrefsString, ConstantsManager.DefaultPlayerName);
         playerName.text = playerNameString;
-        playerCoins.text = SecurePrefs.GetInt("zensazo.pool10.player.coins", 500).ToString();
+        playerCoins.text = SecurePrefs.GetInt(ConstantsManager.playerCoinsPrefsString, ConstantsManager.startCoins).ToString();
         GameManager.mainMenu = this;
         setsMenu.SetActive(false);
         challengeMenu.SetActive(false);
@@ -49,7 +49,7 @@ public class MainMenu : MonoBehaviour {
 
     void UpdateCoins()
     {
-        playerCoins.text = SecurePrefs.GetInt("zensazo.pool10.player.coins", 500).ToString();
+        playerCoins.text = SecurePrefs.GetInt(ConstantsManager.playerCoinsPrefsString, ConstantsManager.startCoins).ToString();
     }
 
     void ExitPopup()
@@ -66,7 +66,7 @@ public class MainMenu : MonoBehaviour {
     }
 
     public void UpdateCoins(int newValue) {
-        SecurePrefs.SetInt("zensazo.pool10.player.coins", newValue);
+        SecurePrefs.SetInt(ConstantsManager.playerCoinsPrefsString, newValue);
         playerCoins.text = newValue.ToString();
     }
 
@@ -78,7 +78,7 @@ public class MainMenu : MonoBehaviour {
             name = name.Length > 11 ? name.Substring(0, 11) : name;
             playerNameString = name;
             playerName.text = name;
-            PlayerPrefs.SetString("zensazo.pool10.player.name", name);
+            PlayerPrefs.SetString(ConstantsManager.PlayerNamePrefsString, name);
         });
     }
 
@@ -173,9 +173,9 @@ public class MainMenu : MonoBehaviour {
         masterServerGUI.SetActive(true);
         multiMenu.SetActive(true);
         // The Wi-Fi notice is shown only on the first multiplayer visit.
-        if (PlayerPrefs.GetInt("zensazo.pool10.wifiPopup", 0) == 0)
+        if (PlayerPrefs.GetInt(ConstantsManager.wifiPopupPrefsString, 0) == 0)
         {
-            PlayerPrefs.SetInt("zensazo.pool10.wifiPopup", 1);
+            PlayerPrefs.SetInt(ConstantsManager.wifiPopupPrefsString, 1);
             PopupController.InfoPopup("Wi-Fi notice", "Connect all devices\nto the same Wi-Fi\nnetwork", "OK");
         }
     }
@@ -209,7 +209,7 @@ public class MainMenu : MonoBehaviour {
     {
         ServerController.serverController = null;
         VsAIModeManager.vsAImode = true;
-        AIBase.aiBallType = 0;
+        AIBase.aiBallType = (int)BallController.BallType.NoneBall;
         ChallengeModeManager.challengeMode = false;
         PopupController.AILevelPopup();
         // Waits for the level popup to close; a selected level outside 0 to 4 counts as cancel and

@@ -38,7 +38,7 @@ public class MultiModeManager : MonoBehaviour
         TablesManager.Listen();
 
         // The first refresh runs at once, then every 15 seconds until OnDisable cancels it.
-        InvokeRepeating("RefreshHosts", 0f, 15f);
+        InvokeRepeating("RefreshHosts", 0f, ConstantsManager.refreshRepeatRate);
     }
 
     void OnDisable()
@@ -95,7 +95,7 @@ public class MultiModeManager : MonoBehaviour
         {
             // The table's comment holds its prize as text; it is parsed as an int, so a
             // non-numeric comment throws here. Missing coin data counts as 500.
-            if (int.Parse(hostArray[n].comment) > SecurePrefs.GetInt("zensazo.pool10.player.coins", 500))
+            if (int.Parse(hostArray[n].comment) > SecurePrefs.GetInt(ConstantsManager.playerCoinsPrefsString, ConstantsManager.startCoins))
             {
                 PopupController.InfoPopup("Not enough coins", "You don't have enough\ncoins for this.", "OK", null);
             }
@@ -109,7 +109,7 @@ public class MultiModeManager : MonoBehaviour
                 TablesManager.StopListen();
                 // Connects on port 6023, the same port StartServer hosts on, not the port
                 // announced with the table.
-                Network.Connect(hostData.ip[0], 6023);
+                Network.Connect(hostData.ip[0], ConstantsManager.defaultPort);
 
             }
 
@@ -164,8 +164,8 @@ public class MultiModeManager : MonoBehaviour
         if (MainMenu.playerNameString != string.Empty)
         {
             CancelInvoke("RefreshHosts");
-            Network.InitializeServer(1, 6023);
-            TablesManager.StartAnnounce("zensazo.pool10", MainMenu.playerNameString + ", Prize - " + ServerController.serverController.prize, ServerController.serverController.prize.ToString());
+            Network.InitializeServer(1, ConstantsManager.defaultPort);
+            TablesManager.StartAnnounce(ConstantsManager.MasterServerGameType, MainMenu.playerNameString + ", Prize - " + ServerController.serverController.prize, ServerController.serverController.prize.ToString());
         }
 
         // The Cancel button disconnects and stops announcing; the popup is shown whether or not a
@@ -189,7 +189,7 @@ public class MultiModeManager : MonoBehaviour
         yield return new WaitForSeconds(2);
 
         TablesManager.Refresh();
-        InvokeRepeating("RefreshHosts", 0f, 15f);
+        InvokeRepeating("RefreshHosts", 0f, ConstantsManager.refreshRepeatRate);
 
         // Closes the waiting popup without running its Cancel callback, so a connected client is
         // not disconnected.
@@ -230,7 +230,7 @@ public class MultiModeManager : MonoBehaviour
         TablesManager.Refresh();
 
         yield return new WaitForSeconds(0.2f);
-        InvokeRepeating("RefreshHosts", 15f, 15f);
+        InvokeRepeating("RefreshHosts", ConstantsManager.refreshRepeatRate, ConstantsManager.refreshRepeatRate);
     }
 
 }

@@ -32,7 +32,7 @@ public class OnScreenKeyboardManager : MonoBehaviour
             int.TryParse(s, out port);
             // Ports outside 1024 to 65535 fall back to 6023, e.g. 80 becomes 6023.
             if (port < 1024 || port > 65535)
-                port = 6023;
+                port = ConstantsManager.defaultPort;
             if (callback != null)
                 callback(port);
         }, TouchScreenKeyboardType.NumberPad);

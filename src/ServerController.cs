@@ -9,7 +9,7 @@ public class ServerController : MonoBehaviour
 {
     public static ServerController serverController;
 
-    public int prize = 10;
+    public int prize = ConstantsManager.defaultPrize;
     public int coins;
     public int minCoins = 0;
     public int maxCoins = 999999;
@@ -33,7 +33,7 @@ public class ServerController : MonoBehaviour
     IEnumerator StartGame()
     {
         serverController = this;
-        coins = SecurePrefs.GetInt("zensazo.pool10.player.coins", 500);
+        coins = SecurePrefs.GetInt(ConstantsManager.playerCoinsPrefsString, ConstantsManager.startCoins);
         while (PopupController.popupIsActive)
             yield return null;
         GameManager.mainMenu.SendMessage("OnLoadMulti");

@@ -6,7 +6,7 @@ public class SetPortText : MonoBehaviour
 
     void Awake()
     {
-        thisText.text = 6023.ToString();
+        thisText.text = ConstantsManager.defaultPort.ToString();
     }
 
     private void OnMouseUpAsButton()

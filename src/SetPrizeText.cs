@@ -6,12 +6,12 @@ public class SetPrizeText : MonoBehaviour
 
     void Awake()
     {
-        thisText.text = 10.ToString();
+        thisText.text = ConstantsManager.defaultPrize.ToString();
     }
 
     void OnEnable()
     {
-        var coins = SecurePrefs.GetInt("zensazo.pool10.player.coins", 500);
+        var coins = SecurePrefs.GetInt(ConstantsManager.playerCoinsPrefsString, ConstantsManager.startCoins);
         if (int.Parse(thisText.text) > coins)
         {
             thisText.text = coins.ToString();
@@ -24,7 +24,7 @@ public class SetPrizeText : MonoBehaviour
             prize =>
             {
                 int prizeValue;
-                if (int.TryParse(prize, out prizeValue) && prizeValue <= SecurePrefs.GetInt("zensazo.pool10.player.coins", 500))
+                if (int.TryParse(prize, out prizeValue) && prizeValue <= SecurePrefs.GetInt(ConstantsManager.playerCoinsPrefsString, ConstantsManager.startCoins))
                 {
                     thisText.text = prizeValue.ToString();
                 }

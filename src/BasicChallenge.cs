@@ -63,43 +63,43 @@ public class BasicChallenge : Challenge {
 
 	public static Challenge LoadChallenge(TextAsset challengeInfo) {
 		Challenge ch = new BasicChallenge();
-		string[] qq = challengeInfo.text.Split('\n');
+		string[] lines = challengeInfo.text.Split('\n');
 		
 		// Line 0 is skipped as the header. Lines with fewer than two words are ignored.
-		for(int i = 1; i < qq.Length; i++) {
-			Parse(ch, qq[i]);
+		for(int i = 1; i < lines.Length; i++) {
+			Parse(ch, lines[i]);
 		}
 		
 		return ch;
 	}
 
 	public static void Parse(Challenge ch, string dataLine){
-		string[] qq = dataLine.Split(' ');
-		if(qq.Length < 2)
+		string[] words = dataLine.Split(' ');
+		if(words.Length < 2)
 			return;
 
-		switch(qq[0]){
+		switch(words[0]){
 		case CH_GROUP_KEY:
-			ch.challengeGroup = int.Parse(qq[1]);
+			ch.challengeGroup = int.Parse(words[1]);
 			break;
 		case CH_BALLS_KEY:
-			ch.balls = int.Parse(qq[1]);
+			ch.balls = int.Parse(words[1]);
 			// Arrays hold balls+1 entries so ball ids 1..balls can index them directly. BallAmount
 			// must come before any BallPosition line.
 			ch.remainingBalls = new bool[ch.balls+1];
 			ch.ballPositions = new Vector3[ch.balls+1];
 			break;
 		case CH_MOVES_KEY:
-			ch.moves = int.Parse(qq[1]);
+			ch.moves = int.Parse(words[1]);
 			break;
 		case CH_BALL_KEY:
-			if(qq.Length < 5)
+			if(words.Length < 5)
 				break;
 			// Parsed with the invariant culture, so a dot is always the decimal separator.
-			ch.ballPositions[int.Parse(qq[1])] = new Vector3(
-				float.Parse(qq[2], CultureInfo.InvariantCulture), 
-				float.Parse(qq[3], CultureInfo.InvariantCulture),  
-				float.Parse(qq[4], CultureInfo.InvariantCulture));
+			ch.ballPositions[int.Parse(words[1])] = new Vector3(
+				float.Parse(words[2], CultureInfo.InvariantCulture), 
+				float.Parse(words[3], CultureInfo.InvariantCulture),  
+				float.Parse(words[4], CultureInfo.InvariantCulture));
 			break;
 		default:
 			break;

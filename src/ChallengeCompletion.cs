@@ -10,15 +10,15 @@ public class ChallengeCompletion : MonoBehaviour {
 	}
 	
 	private int CheckSet() {
-		int set = 0;
+		int completed = 0;
 		for(int i = 0; i < 40; i++) {
 			if(SecurePrefs.GetInt(ConstantsManager.SetPrefix + this.set.ToString() + 
 			                ConstantsManager.ChallengePrefix + i.ToString(), 0) != 0) {
-				set++;
+				completed++;
 			}
 		}
 		// One completed entry is subtracted and the result is clamped at 0.
-		set--;
-		return set > 0 ? set : 0;
+		completed--;
+		return completed > 0 ? completed : 0;
 	}
 }

@@ -22,8 +22,8 @@ public class DivisionCard : MonoBehaviour {
 
 	// Use this for initialization
 	public void Init () {
-        var n = PlayerPrefs.GetInt("DivisionAnimated_" + Division.ToString(), 0) == 1;
-        if (n) {
+        var animated = PlayerPrefs.GetInt("DivisionAnimated_" + Division.ToString(), 0) == 1;
+        if (animated) {
             Unlock();
         } else {
             Lock();

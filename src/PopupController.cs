@@ -146,11 +146,11 @@ public partial class PopupController : MonoBehaviour
     {
         Debug.Log ("Win++++++++++++++Lose");
 
-        PJC = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        PJO = PJC.GetStatic<AndroidJavaObject>("currentActivity");
+        adUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        adActivity = adUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
-        if (PJO != null){
-            PJO.Call("ShowAdmobs");
+        if (adActivity != null){
+            adActivity.Call("ShowAdmobs");
         }
 
         if (activePopup == null)
@@ -255,16 +255,16 @@ public partial class PopupController : MonoBehaviour
     }
 
     //*********for leader button
-	public static AndroidJavaClass PJC;
-	public static AndroidJavaObject PJO;
+	public static AndroidJavaClass adUnityPlayer;
+	public static AndroidJavaObject adActivity;
 
-    public AndroidJavaClass PPPJC;
-    public AndroidJavaObject PPPJO;
+    public AndroidJavaClass boardUnityPlayer;
+    public AndroidJavaObject boardActivity;
     public void PPPPPPPPPP(){
-        PPPJC = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        PPPJO = PPPJC.GetStatic<AndroidJavaObject>("currentActivity");
-        if (PPPJO != null) {
-            PPPJO.Call ("ShowBoard");
+        boardUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        boardActivity = boardUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        if (boardActivity != null) {
+            boardActivity.Call ("ShowBoard");
         }
     }
 

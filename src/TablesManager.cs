@@ -106,31 +106,31 @@ public class TablesManager : MonoBehaviour {
 		data.port = remote.Port;
 		// Format is type|name|comment|flag, e.g. "a|b|c|1" adds and "a|b|c|0" removes; fewer than
 		// four fields are ignored.
-		string[] str = Encoding.UTF8.GetString(receiveBytes).Split(new char[]{'|'});
-		if (str.Length < 4) {
+		string[] fields = Encoding.UTF8.GetString(receiveBytes).Split(new char[]{'|'});
+		if (fields.Length < 4) {
 			// este mensaje no es para mi. string malformado.
 			if (listening)
 				udpClient.BeginReceive (Receive, null);
 			return;
 		}
-		data.gameType = str [0];
-		data.gameName = str [1];
-		data.comment = str [2];
-		bool c = false;
+		data.gameType = fields [0];
+		data.gameName = fields [1];
+		data.comment = fields [2];
+		bool known = false;
 		// Tables are matched by sender IP only, so each machine has at most one entry.
-		foreach (var i in tables) {
-			if (i.ip [0] == data.ip [0]) {
-				c = true;
+		foreach (var table in tables) {
+			if (table.ip [0] == data.ip [0]) {
+				known = true;
 				break;
 			}
 		}
 		// A repeated "1" from a known IP or a "0" from an unknown one changes nothing.
-		if (c == false && str [3] == "1") {
+		if (known == false && fields [3] == "1") {
 			// agrego
 			tables.Add (data);
 			if (onAddHost != null)
 				onAddHost (data);
-		} else if (c == true && str [3] == "0") {
+		} else if (known == true && fields [3] == "0") {
 			// borro
 			tables.RemoveWhere (h => h.ip [0] == data.ip [0]);
 			if (onDeleteHost != null)

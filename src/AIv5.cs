@@ -175,10 +175,8 @@ public class AIv5 : AIBase
 	void OnDrawGizmos()
 	{
 		int j = 0;
-		int cc = 0;
 		foreach(DebugSet ds in debugPoints)
 		{
-			cc++;
 			j = (j + 1) % 8;
 			Gizmos.color = colors[j];
 			Gizmos.DrawLine(cueController.cuePivot.position, ds.point);

@@ -74,10 +74,8 @@ public class AIv6 : AIv5
 	void OnDrawGizmos()
 	{
 		int j = 0;
-		int cc = 0;
 		foreach(AIv5.DebugSet ds in debugPoints)
 		{
-			cc++;
 			j = (j + 1) % 8;
 			Gizmos.color = colors[j];
 			Gizmos.DrawLine(cueController.cuePivot.position, ds.point);

@@ -58,7 +58,6 @@ public class AdManager : MIVEFEN.Ads.AdManagerBase<AdManager>
 
     public void Init()
     {
-        const int adDelayTime = 2;
         var entryAdKey = ParameterManager.Instance.Get("ads_admob_fs_entry");
         var inGameInterKey = ParameterManager.Instance.Get("ads_admob_fs_ingame");
         var videoRewardKey = ParameterManager.Instance.Get("ads_admob_fs_video");

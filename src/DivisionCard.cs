@@ -83,7 +83,6 @@ public class DivisionCard : MonoBehaviour {
 		swipe.OnTouchUp1();
 		button.sprite = buttonUp;
 
-	    int roundedActualPosition = Mathf.Abs(Mathf.RoundToInt(swipe.ActualPosition));
 		// Only a tap shorter than 0.15 s on the centred card, whose local x is exactly 0, selects
 		// a set; a drag does not.
 		if(Time.time - time < 0.15f) {

@@ -11,14 +11,11 @@ public class InterfaceManager : MonoBehaviour {
 	}
 
 	static public void HideProfiles() {
-		GameObject leftProfile = instance.profileLeft;
-		GameObject rightProfile = instance.profileRight;
-		leftProfile.SetActive(false);
-		rightProfile.SetActive(false);
+		instance.profileLeft.SetActive(false);
+		instance.profileRight.SetActive(false);
 	}
 
 	static public void HidePrize() {
-		GameObject prize = instance.prize;
-		prize.SetActive(false);
+		instance.prize.SetActive(false);
 	}
 }

@@ -64,10 +64,6 @@ public class MultiModeManager : MonoBehaviour
                 if (MasterServerGUI.filterNATHosts && target.useNat)
                     continue;
 
-                string hostInfo = "[";
-                foreach (string h in target.ip)
-                    hostInfo = hostInfo + h + ":" + target.port + " ";
-                hostInfo += "]";
                 // Tables beyond the number of slots are counted but never shown or clickable.
                 if (k < hosts.Length)
                 {

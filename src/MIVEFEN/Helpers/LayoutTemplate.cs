@@ -47,7 +47,7 @@ namespace MIVEFEN.Helpers
             // The collider size is captured once here, in its own units. Later changes
             // to the collider are not seen by subclasses that scale this snapshot.
             if (_collider != null)
-                colliderScale = new Vector3(_collider.size.x, _collider.size.y, _collider.size.z);
+                colliderScale = _collider.size;
 
             transformScale = _transform.localScale;
 

@@ -59,26 +59,26 @@ namespace MIVEFEN.Utils
             }
         }
 
-        public void WonGame(MIVEFEN.Utils.ElevelName levelToLoad, System.Action actionOnLoad)
+        public void WonGame(ElevelName levelToLoad, System.Action actionOnLoad)
 		{
             Debug.Log("==WonGame");
             SessionInfo.AddGameBalance(SessionInfo.EGameplayResult.won);
 			loadingCoroutine = StartCoroutine(LoadAdAndWait(levelToLoad, actionOnLoad, true));
 		}
 
-		public void LostGame(MIVEFEN.Utils.ElevelName levelToLoad, System.Action actionOnLoad)
+		public void LostGame(ElevelName levelToLoad, System.Action actionOnLoad)
 		{
             Debug.Log("==LostGame");
             SessionInfo.AddGameBalance(SessionInfo.EGameplayResult.lost);
 			loadingCoroutine = StartCoroutine(LoadAdAndWait(levelToLoad, actionOnLoad, true));
 		}
 
-		public void LoadGame(MIVEFEN.Utils.ElevelName levelToLoad, System.Action actionOnLoad = null, bool withAd = true)
+		public void LoadGame(ElevelName levelToLoad, System.Action actionOnLoad = null, bool withAd = true)
 		{
 			loadingCoroutine = StartCoroutine(LoadAdAndWait(levelToLoad, actionOnLoad, withAd));
 		}
 
-		private IEnumerator LoadAdAndWait(MIVEFEN.Utils.ElevelName levelToLoad, System.Action onLoadAction, bool withAd = true)
+		private IEnumerator LoadAdAndWait(ElevelName levelToLoad, System.Action onLoadAction, bool withAd = true)
 		{
             TurnBackGroundOn();
             if ( withAd &&  ShowAd())

@@ -39,7 +39,7 @@ namespace MIVEFEN.Rater.Standard
 		public void CloseRater()
 		{
 			StandardRater.Instance.NoAction ();
-			Rater.Standard.StandardRater.raterIsOpened = false; 
+			StandardRater.raterIsOpened = false; 
 			gameObject.SetActive (false);
 			raterWindow.SetActive(true);
 			thanksWindow.SetActive(false);

@@ -125,8 +125,7 @@ namespace MIVEFEN.Rater.Standard
 
 		private static void Save()
 		{
-            var str = InfosToString();
-			PlayerPrefs.SetString("SessionInfos", str);
+			PlayerPrefs.SetString("SessionInfos", InfosToString());
 			PlayerPrefs.Save ();
 		}
 
